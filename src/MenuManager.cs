@@ -12,6 +12,7 @@ public class MenuManager : MonoBehaviour
     public GameObject[] menuItems;
     int currentMenuItem;
     public float keyDelay = 0.25f;
+    public MenuAudioPlayer menuAudioPlayer;
     // Use this for initialization
 
     void Start()
@@ -43,6 +44,7 @@ public class MenuManager : MonoBehaviour
                 {
                     menuItems[lastMenuItem].SendMessage("OnSelected", false);
                     menuItems[currentMenuItem].SendMessage("OnSelected", true);
+                    menuAudioPlayer.PlayMenuChangeSound();
                 }
 
                 yield return new WaitForSeconds(keyDelay);
@@ -61,6 +63,7 @@ public class MenuManager : MonoBehaviour
                 {
                     menuItems[lastMenuItem].SendMessage("OnSelected", false);
                     menuItems[currentMenuItem].SendMessage("OnSelected", true);
+                    menuAudioPlayer.PlayMenuChangeSound();
                 }
 
                 yield return new WaitForSeconds(keyDelay);
@@ -71,6 +74,7 @@ public class MenuManager : MonoBehaviour
 			// quits, and any other entry does nothing here.
 			if(Input.GetButtonUp("Turbo"))
 			{
+                menuAudioPlayer.PlayMenuSelectSound();
                 if (currentMenuItem == 0)
                 {
                     Application.LoadLevel("Loading Screens");
