@@ -200,6 +200,7 @@ public static class Scenes
 		pc.driftDeceleration = 2f;
 		pc.turnDuration = 0.5f;
 		pc.turboDelay = 1f;
+		pc.superTurboMaxSpeed = 200f;
 		pc.tiltAmount = 10f;
 		pc.riderHitBox = model;
 		pc.glass = Obj("Glass", rider.transform, 0f, 0f, 3f);
