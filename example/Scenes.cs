@@ -142,7 +142,10 @@ public static class Scenes
 		CharacterController controller = Add<CharacterController>(rider);
 		controller.height = 1f;
 		PlayerControl pc = Add<PlayerControl>(rider);
-		Clips(Add<AudioManager>(rider));
+		AudioManager audioManager = Add<AudioManager>(rider);
+		audioManager.DefaultGrindStems = new AudioClip[3];
+		audioManager.MetalGrindStems = new AudioClip[3];
+		Clips(audioManager);
 		LevelRepository repository = Add<LevelRepository>(rider);
 		BulletEffects effects = Add<BulletEffects>(rider);
 		CloseCalls closeCalls = Add<CloseCalls>(rider);
@@ -262,10 +265,10 @@ public static class Scenes
 		float start = -SegmentLength;
 		Obj("Entrance", s, 0f, 0f, start);
 		GameObject exit = Obj("Exit", s);
-		Box(exit, 30f, 30f, 1f, true);
+		Box(exit, 30f, 30f, 10f, true);
 		ExitLevel exitLevel = Add<ExitLevel>(exit);
 		GameObject checkpoint = Obj("Checkpoint", s, 0f, 0f, start + 10f);
-		Box(checkpoint, 30f, 30f, 1f, true);
+		Box(checkpoint, 30f, 30f, 10f, true);
 		Add<CheckPointScript>(checkpoint).newRing = ring;
 		for (int i = 0; i < 2; i++)
 		{
@@ -274,7 +277,7 @@ public static class Scenes
 			Add<RingScript>(r);
 		}
 
-		// Walls: each is tagged for the side it is seen from by BoundryForce's rays.
+		// Triggers the rider must not pass between two frames are 10 deep. Walls: each is tagged for the side it is seen from by BoundryForce's rays.
 		Box(Obj("WallLeft", s, 13f, 0f, start / 2), 1f, 26f, SegmentLength, false, "LeftBoundry", "Boundry");
 		Box(Obj("WallRight", s, -13f, 0f, start / 2), 1f, 26f, SegmentLength, false, "RightBoundry", "Boundry");
 		Box(Obj("WallTop", s, 0f, 13f, start / 2), 26f, 1f, SegmentLength, false, "BottomBoundry", "Boundry");
@@ -296,7 +299,7 @@ public static class Scenes
 		if (next.HasValue)
 		{
 			GameObject generator = Obj("LevelGeneration", s, 0f, 0f, start + 30f);
-			Box(generator, 30f, 30f, 1f, true);
+			Box(generator, 30f, 30f, 10f, true);
 			LevelGeneration generation = Add<LevelGeneration>(generator);
 			generation.Exit = exitLevel;
 			generation.connector = next.Value;
@@ -307,7 +310,7 @@ public static class Scenes
 		if (next == null)
 		{
 			GameObject changer = Obj("DirectionChanger", s, 0f, 0f, start + 140f);
-			Box(changer, 24f, 24f, 1f, true, "DirectionChanger", "Ricochet");
+			Box(changer, 24f, 24f, 6f, true, "DirectionChanger", "Ricochet");
 			GameObject arrow = Obj("Arrow", changer.transform);
 			arrow.transform.rotation = Quaternion.Euler(0f, 5f, 0f);
 			Add<DirectionScript>(changer).myArrow = arrow;
@@ -315,7 +318,7 @@ public static class Scenes
 			Box(Obj("RicochetCamera", s, 0f, 0f, start + 135f), 24f, 24f, 10f, true, "RicochetCamera");
 			Box(Obj("HeadShot", s, 0f, 0f, start + 180f), 30f, 30f, 1f, true);
 			Add<HeadShotPlayer>(s.Find("HeadShot").gameObject);
-			Box(Obj("LevelEnd", s, 0f, 0f, start + 190f), 40f, 40f, 2f, true, "LevelEnd");
+			Box(Obj("LevelEnd", s, 0f, 0f, start + 190f), 40f, 40f, 10f, true, "LevelEnd");
 		}
 		return segment;
 	}

@@ -85,7 +85,8 @@ public class GameLogic : MonoBehaviour
 	    
 		if(startFade)
 		{
-			FadeIn();
+			startFade = false;
+			StartCoroutine(FadeIn());
 		}
 			
 	}

@@ -41,7 +41,7 @@ public class RiderHitbox : MonoBehaviour
 		}
 		if (riderHitBox.CompareTag("Solid") && !playerControl.b_HitObstical)
 		{
-			playerControl.velocity = playerControl.velocity + playerControl.velocity * playerControl.solidImpact;
+			playerControl.velocity = playerControl.velocity - playerControl.velocity * playerControl.solidImpact;
 			cameraControl.Shake();
 			bloodScript.StartCoroutine("FadeGraphic");
 			animationStun.StartCoroutine("StunAnimation");

@@ -204,6 +204,7 @@ public class SwitchingMusicPlayer : MonoBehaviour {
 		float totalTime = pc.superTurboDuration - 1f;
 		fastWindObject.audio.pitch = 1f;
 
+		PlaySuperTurboScream();
 		StartCoroutine(SuperTurboFade(totalTime));
 	}
 

@@ -23,10 +23,12 @@ public abstract class Game : IDisposable
 		Host.Start(false);
 	}
 
+	/// <summary>Every test also fails on an exception a script threw.</summary>
 	public void Dispose()
 	{
 		Directory.SetCurrentDirectory(previous);
 		try { Directory.Delete(folder, true); } catch (IOException) { }
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("exception") || l.StartsWith("error"));
 	}
 
 	/// <summary>Runs typed input lines, e.g. "50 Turbo".</summary>
@@ -42,4 +44,22 @@ public abstract class Game : IDisposable
 	protected static T Find<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 	protected static PlayerControl Rider { get { return Find<PlayerControl>("BulletRider"); } }
 	protected static bool Logged(string text) { return Host.log.Exists(l => l.Contains(text)); }
+
+	/// <summary>Starts the level and places the rider.</summary>
+	protected static PlayerControl StartLevel(float x, float y, float z)
+	{
+		Load("FINAL_GAME_BUILD");
+		Rider.transform.position = new Vector3(x, y, z);
+		return Rider;
+	}
+
+	/// <summary>Flies through the first two LevelGeneration triggers, so all three segments stand.</summary>
+	protected static PlayerControl BuildTrack()
+	{
+		StartLevel(0f, 0f, 25f);
+		Run("5");
+		Rider.transform.position = new Vector3(0f, 0f, 225f);
+		Run("5");
+		return Rider;
+	}
 }
