@@ -247,10 +247,10 @@ public static class Scenes
 
 		// The track: SegmentA1 is laid out here; LevelGeneration builds SegmentV1 and SegmentZ1 from the prefabs.
 		repository.Segments = new[] {
-			Segment("SegmentA1", prefabs, LevelTypes.V, ring),
-			Segment("SegmentV1", prefabs, LevelTypes.Z, ring),
-			Segment("SegmentZ1", prefabs, null, ring) };
-		Segment("SegmentA1", null, LevelTypes.V, ring).transform.position = new Vector3(0f, 0f, SegmentLength);
+			Segment("SegmentA1", prefabs, LevelTypes.V, prefabs),
+			Segment("SegmentV1", prefabs, LevelTypes.Z, prefabs),
+			Segment("SegmentZ1", prefabs, null, prefabs) };
+		Segment("SegmentA1", null, LevelTypes.V, prefabs).transform.position = new Vector3(0f, 0f, SegmentLength);
 	}
 
 	/// <summary>
@@ -258,7 +258,7 @@ public static class Scenes
 	/// SegmentLength behind it, as LevelGeneration aligns them. next names the segment its
 	/// LevelGeneration trigger builds; the last one ends in a LevelEnd trigger instead.
 	/// </summary>
-	static GameObject Segment(string name, Transform parent, LevelTypes? next, GameObject ring)
+	static GameObject Segment(string name, Transform parent, LevelTypes? next, Transform prefabs)
 	{
 		GameObject segment = Obj(name, parent);
 		Transform s = segment.transform;
@@ -269,7 +269,7 @@ public static class Scenes
 		ExitLevel exitLevel = Add<ExitLevel>(exit);
 		GameObject checkpoint = Obj("Checkpoint", s, 0f, 0f, start + 10f);
 		Box(checkpoint, 30f, 30f, 10f, true);
-		Add<CheckPointScript>(checkpoint).newRing = ring;
+		Add<CheckPointScript>(checkpoint).newRing = prefabs.Find("Ring").gameObject;
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject r = Obj("Ring", s, 0f, 0f, start + 40f + 20f * i);
@@ -305,7 +305,7 @@ public static class Scenes
 			generation.connector = next.Value;
 			generation.numerator = LevelNumbers.One;
 		}
-		if (name == "SegmentA1") SetPieces(s);
+		if (name == "SegmentA1") SetPieces(s, prefabs);
 		if (name == "SegmentV1") Box(Obj("FirstPerson", s, 0f, 0f, start + 150f), 24f, 24f, 20f, true, "First_Person");
 		if (next == null)
 		{
@@ -324,7 +324,7 @@ public static class Scenes
 	}
 
 	/// <summary>The first segment's set pieces: gunshot, cinematic swoop, window, movers and the gun guy.</summary>
-	static void SetPieces(Transform s)
+	static void SetPieces(Transform s, Transform prefabs)
 	{
 		float start = -SegmentLength;
 		Box(Obj("GameStart", s, 0f, 0f, start + 2f), 30f, 30f, 2f, true);
@@ -333,8 +333,7 @@ public static class Scenes
 
 		GameObject window = Obj("Window", s, 0f, 0f, start + 160f);
 		Box(window, 24f, 24f, 1f, true);
-		Add<BreakingWindow>(window).Breaking = Obj("BrokenGlass", s);
-		window.GetComponent<BreakingWindow>().Breaking.SetActive(false);
+		Add<BreakingWindow>(window).Breaking = prefabs.Find("BrokenGlass") ? prefabs.Find("BrokenGlass").gameObject : Obj("BrokenGlass", prefabs);
 
 		GameObject door = Obj("Door", s, 8f, 0f, start + 175f);
 		JallevexMover mover = Add<JallevexMover>(door);

@@ -107,5 +107,7 @@ public class BoundryForce : MonoBehaviour {
 			else
 				boundryWinds.windTop.Stop();
 		}
+
+		AudioManager.Instance.UpdateBoundaryForceFactor(boundryForceFinal);
 	}
 }

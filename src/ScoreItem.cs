@@ -26,6 +26,11 @@ public class ScoreItem
 	public ScoreItem()
 	{
 	}
+
+	public override string ToString()
+	{
+		return score.ToString() + "_" + name;
+	}
 }
 
 public class ScoreItemOrder : IComparer<ScoreItem>

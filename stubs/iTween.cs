@@ -2,7 +2,8 @@
  * Small working replacement for the iTween tween library, written from the scripts' calls. Each
  * tween is a component on its target that advances in Update over real frames, sends its onupdate
  * value, ends with its oncomplete message and removes itself. Hash keys are read without regard to
- * case; a new move, rotate, scale, fade or audio tween replaces one of the same kind on the target.
+ * case; a new move, rotate, scale, fade or audio tween replaces one of the same kind on the target,
+ * and a named value tween one of the same name.
  */
 using System;
 using System.Collections;
@@ -174,7 +175,7 @@ public class iTween : MonoBehaviour
 		tween = Launch(target, "value", args, t =>
 		{
 			if (tween.onupdate != null) target.SendMessage(tween.onupdate, from + (to - from) * t);
-		}, null);
+		}, args["name"]);
 	}
 
 	public static void StopByName(string name)

@@ -56,10 +56,10 @@ public abstract class Game : IDisposable
 	/// <summary>Flies through the first two LevelGeneration triggers, so all three segments stand.</summary>
 	protected static PlayerControl BuildTrack()
 	{
-		StartLevel(0f, 0f, 25f);
-		Run("5");
-		Rider.transform.position = new Vector3(0f, 0f, 225f);
-		Run("5");
+		StartLevel(0f, 0f, 0f);
+		Run("25");
+		Rider.transform.position = new Vector3(0f, 0f, 205f);
+		Run("25");
 		return Rider;
 	}
 }

@@ -27,6 +27,8 @@ namespace UnityEngine
 		public static HashSet<string> clicks = new HashSet<string>();
 		/// <summary>Set by the host to have OnDrawGizmos called each frame, as the editor's scene view does.</summary>
 		public static bool drawGizmos;
+		/// <summary>The image the last camera rendered put on the screen, after its image effects.</summary>
+		public static RenderTexture screen;
 		public static event Action<string> SceneLoaded;
 		public static event Action<string> Logged;
 		public static event Action<AudioSource> SoundStarted;
@@ -156,6 +158,7 @@ namespace UnityEngine
 				m.Invoke(c, new object[] { source, destination });
 				source = destination;
 			}
+			screen = source;
 		}
 
 		static void EndOfFrame()
