@@ -1,7 +1,7 @@
 /*
  * The host's part of the example: registers the scenes, makes the player's data folders, feeds one
- * typed step of input ("<frames> [held...]", e.g. "50 Turbo Horizontal=-1" or "1 click=Level 1", a click last)
- * and prints what happened.
+ * typed step of input ("<frames> [held...]", e.g. "50 Turbo Horizontal=-1", or "1 click=Level 1"
+ * with the click last) and prints what happened.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,8 @@ public static class Host
 	/// <summary>Everything printed since Start: scene loads, Debug output and the sounds started.</summary>
 	public static List<string> log = new List<string>();
 
-	public static void Start(bool echo)
+	/// <summary>Starts a run in the current folder, from the named scene or else the first one.</summary>
+	public static void Start(bool echo, string scene = null)
 	{
 		Engine.Reset();
 		log.Clear();
@@ -25,23 +26,21 @@ public static class Host
 		Engine.SceneLoaded += name => print("scene: " + name);
 		Engine.SoundStarted += source => print("sound: " + (source.clip == null ? "(none)" : source.clip.name));
 		Scenes.Register();
-		Engine.LoadScene(0);
+		Engine.LoadScene(Math.Max(0, Engine.SceneIndex(scene)));
 	}
 
 	public static void Run(string line)
 	{
 		// A click comes last on its line, since a button's text may hold spaces.
 		int click = line.IndexOf("click=");
-		if (click >= 0) Engine.clicks.Add(line.Substring(click + 6).Trim());
 		string[] words = (click >= 0 ? line.Substring(0, click) : line).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-		if (words.Length == 0) return;
 		int frames;
-		if (!int.TryParse(words[0], out frames))
+		if (words.Length == 0 || !int.TryParse(words[0], out frames))
 		{
-			log.Add("input: expected '<frames> [held...]'");
-			Console.WriteLine(log.Last());
+			Console.WriteLine("input: expected '<frames> [held...] [click=<button text>]'");
 			return;
 		}
+		if (click >= 0) Engine.clicks.Add(line.Substring(click + 6).Trim());
 		Input.Set(words.Skip(1));
 		for (int i = 0; i < frames && !Engine.quit; i++) Engine.Frame();
 		Engine.clicks.Clear();

@@ -8,7 +8,6 @@ using UnityEngine;
 public class ScreenOverlay : MonoBehaviour
 {
 	public float intensity = 1.0f;
-	public Texture2D texture;
 }
 
 public class ImageEffects

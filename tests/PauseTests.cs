@@ -47,6 +47,7 @@ public class PauseTests : Game
 		Assert.True(Rider.b_death);
 		Assert.True(Logged("sound: DeathImpactClip"));
 		Assert.True(GameObject.Find("RiderDoll") != null && GameObject.Find("Player") == null);
+		Assert.True(Find<ScreenOverlay>("Main Camera").intensity < 1f);
 		Run("240");
 		Assert.True(Menu.deathMenuActive && Menu.menu.enabled && Rider.gameLogic.paused);
 		Assert.Contains("> Resume (respawn)", Engine.drawn);

@@ -45,8 +45,6 @@ namespace UnityEngine
 			if (obj != null) Engine.ScheduleDestroy(obj, t);
 		}
 
-		public static void DontDestroyOnLoad(Object target) { }
-
 		public static Object FindObjectOfType(Type type)
 		{
 			Object[] all = FindObjectsOfType(type);
@@ -163,9 +161,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
 		public static GameObject Find(string name)
 		{
@@ -209,7 +204,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
 		public AudioSource audio { get { return gameObject.audio; } }
@@ -217,9 +211,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 		public Animation animation { get { return gameObject.animation; } }
-		public Camera camera { get { return gameObject.camera; } }
-		public Light light { get { return gameObject.light; } }
-		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
 	}
 
 	public class Behaviour : Component
@@ -242,8 +233,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public void Invoke(string methodName, float time) { Messages.Invoke(this, methodName, null, false); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -270,7 +259,6 @@ namespace UnityEngine
 		internal int framesLeft = 2;
 		public bool allowSceneActivation = true;
 		public bool isDone;
-		public float progress { get { return isDone ? 1f : framesLeft > 0 ? 0.5f : 0.9f; } }
 	}
 
 	/// <summary>Finds and calls the methods that messages and coroutines name, private ones of base classes too.</summary>

@@ -11,11 +11,10 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
-		public int frequency = 44100;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency, frequency = frequency };
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
 		}
 	}
 
@@ -32,7 +31,6 @@ namespace UnityEngine
 		public bool loop;
 		public bool playOnAwake = true;
 		public float minDistance = 1f;
-		public float maxDistance = 500f;
 		public float dopplerLevel = 1f;
 		public AudioRolloffMode rolloffMode;
 		bool playing;
@@ -132,8 +130,6 @@ namespace UnityEngine
 		}
 
 		public void CrossFade(string animation) { playing = animation; }
-		public bool Play(string animation) { playing = animation; return true; }
-		public bool IsPlaying(string animation) { return playing == animation; }
 	}
 
 	public class Renderer : Component

@@ -44,7 +44,7 @@ namespace UnityEngine
 		internal override Vector3 Size { get { return new Vector3(2f * radius, Math.Max(height, 2f * radius), 2f * radius); } }
 
 		/// <summary>Moves, pushes out of the solid colliders it then overlaps (calling OnControllerColliderHit) and sets velocity.</summary>
-		public CollisionFlags Move(Vector3 motion)
+		public void Move(Vector3 motion)
 		{
 			Vector3 start = transform.position;
 			transform.position = start + motion;
@@ -60,17 +60,12 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && mb.enabled) Messages.Invoke(mb, "OnControllerColliderHit", hit, false);
 			}
 			if (Time.deltaTime > 0f) velocity = (transform.position - start) / Time.deltaTime;
-			return CollisionFlags.None;
 		}
 	}
-
-	public enum CollisionFlags { None = 0 }
 
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
-		public Vector3 velocity;
 	}
 
 	public struct Bounds

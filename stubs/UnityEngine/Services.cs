@@ -15,22 +15,20 @@ namespace UnityEngine
 		static double now;
 		public static float timeScale = 1f;
 		public static int frameCount;
-		public static float realtimeSinceStartup;
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get { return Step * timeScale; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime = Step;
 
-		internal static void Reset() { now = 0; timeScale = 1f; frameCount = 0; realtimeSinceStartup = 0f; }
+		internal static void Reset() { now = 0; timeScale = 1f; frameCount = 0; }
 		internal static void Advance()
 		{
 			now += deltaTime;
-			realtimeSinceStartup += Step;
 			frameCount++;
 		}
 	}
 
-	public enum KeyCode { None, Space, X, LeftShift, Escape, Return, V }
+	public enum KeyCode { None, Space, X, LeftShift, Escape, Return }
 
 	public static class Input
 	{
@@ -72,14 +70,12 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return GetButtonDown(key.ToString()); }
 		public static bool GetKeyUp(KeyCode key) { return GetButtonUp(key.ToString()); }
 		public static float GetAxisRaw(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxis(string name) { return GetAxisRaw(name); }
 	}
 
 	public static class Application
 	{
 		public static int loadedLevel { get { return Engine.loadedScene; } }
 		public static string loadedLevelName { get { return Engine.SceneName(Engine.loadedScene); } }
-		public static bool isEditor { get { return false; } }
 
 		public static void LoadLevel(int index) { Engine.pendingScene = index; }
 		public static void LoadLevel(string name)
@@ -102,7 +98,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log("log: " + message); }
-		public static void LogWarning(object message) { Engine.Log("warning: " + message); }
 		public static void LogError(object message) { Engine.Log("error: " + message); }
 		public static void LogException(Exception exception) { Engine.Log("exception: " + exception); }
 	}
@@ -131,11 +126,8 @@ namespace UnityEngine
 			File.WriteAllLines(FileName, lines);
 		}
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteAll() { values.Clear(); }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
-		public static void SetString(string key, string value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			string v;
@@ -145,11 +137,6 @@ namespace UnityEngine
 		{
 			string v;
 			return values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
-		public static string GetString(string key, string defaultValue = "")
-		{
-			string v;
-			return values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 	}
 
@@ -188,8 +175,6 @@ namespace UnityEngine
 	public class GUISkin
 	{
 		public GUIStyle label = new GUIStyle();
-		public GUIStyle button = new GUIStyle();
-		public GUIStyle box = new GUIStyle();
 	}
 
 	public static class GUI
