@@ -61,13 +61,12 @@ public static class Scenes
 		return box;
 	}
 
+	static void Ring(Transform parent, float z) { Add<RingScript>(Box(Obj("Ring", parent, 0f, 0f, z), 4f, 4f, 1f, true, "Ring").gameObject); }
+
 	static ParticleSystem Particles(string name, Transform parent) { return Add<ParticleSystem>(Obj(name, parent)); }
 
-	static T Sound<T>(GameObject go, AudioMaterial material) where T : Component
-	{
-		Add<ObstacleAudioHandler>(go).ObstacleAudioMaterial = material;
-		return go.GetComponent<T>();
-	}
+	/// <summary>Gives a surface or obstacle the ObstacleAudioHandler every one needs, with its material.</summary>
+	static void Sound(BoxCollider box, AudioMaterial material) { Add<ObstacleAudioHandler>(box.gameObject).ObstacleAudioMaterial = material; }
 
 	// Front end
 
@@ -133,9 +132,7 @@ public static class Scenes
 		Transform prefabs = Obj("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
 
-		GameObject ring = Obj("Ring", prefabs);
-		Box(ring, 4f, 4f, 1f, true, "Ring");
-		Add<RingScript>(ring);
+		Ring(prefabs, 0f);
 
 		GameObject rider = Obj("BulletRider");
 		rider.tag = "Player";
@@ -270,31 +267,20 @@ public static class Scenes
 		GameObject checkpoint = Obj("Checkpoint", s, 0f, 0f, start + 10f);
 		Box(checkpoint, 30f, 30f, 10f, true);
 		Add<CheckPointScript>(checkpoint).newRing = prefabs.Find("Ring").gameObject;
-		for (int i = 0; i < 2; i++)
-		{
-			GameObject r = Obj("Ring", s, 0f, 0f, start + 40f + 20f * i);
-			Box(r, 4f, 4f, 1f, true, "Ring");
-			Add<RingScript>(r);
-		}
+		Ring(s, start + 40f);
+		Ring(s, start + 60f);
 
-		// Triggers the rider must not pass between two frames are 10 deep. Walls: each is tagged for the side it is seen from by BoundryForce's rays.
+		// Triggers the rider must not pass between two frames are 10 deep. Each wall is tagged for
+		// the side BoundryForce's ray sees it from.
 		Box(Obj("WallLeft", s, 13f, 0f, start / 2), 1f, 26f, SegmentLength, false, "LeftBoundry", "Boundry");
 		Box(Obj("WallRight", s, -13f, 0f, start / 2), 1f, 26f, SegmentLength, false, "RightBoundry", "Boundry");
 		Box(Obj("WallTop", s, 0f, 13f, start / 2), 26f, 1f, SegmentLength, false, "BottomBoundry", "Boundry");
 		Box(Obj("WallBottom", s, 0f, -13f, start / 2), 26f, 1f, SegmentLength, false, "TopBoundry", "Boundry");
-		GameObject floor = Obj("Floor", s, 0f, -11.5f, start / 2);
-		Box(floor, 24f, 1f, SegmentLength, false, "Surface", "Surface");
-		Sound<BoxCollider>(floor, AudioMaterial.Wood);
-		GameObject shelf = Obj("MetalShelf", s, -11.5f, 0f, start / 2);
-		Box(shelf, 1f, 4f, SegmentLength, false, null, "Surface");
-		Sound<BoxCollider>(shelf, AudioMaterial.Metal);
-
-		Box(Obj("StrongObstacle", s, 0f, 0f, start + 80f), 3f, 3f, 1f, true, "Strong", "Obstacle");
-		Sound<BoxCollider>(s.Find("StrongObstacle").gameObject, AudioMaterial.Stone);
-		Box(Obj("WeakObstacle", s, 0f, 0f, start + 100f), 3f, 3f, 1f, true, "Weak", "Obstacle");
-		Sound<BoxCollider>(s.Find("WeakObstacle").gameObject, AudioMaterial.Paper);
-		Box(Obj("SolidObstacle", s, 2.5f, 0f, start + 120f), 2f, 3f, 6f, true, "Solid", "Obstacle");
-		Sound<BoxCollider>(s.Find("SolidObstacle").gameObject, AudioMaterial.Wood);
+		Sound(Box(Obj("Floor", s, 0f, -11.5f, start / 2), 24f, 1f, SegmentLength, false, "Surface", "Surface"), AudioMaterial.Wood);
+		Sound(Box(Obj("MetalShelf", s, -11.5f, 0f, start / 2), 1f, 4f, SegmentLength, false, null, "Surface"), AudioMaterial.Metal);
+		Sound(Box(Obj("StrongObstacle", s, 0f, 0f, start + 80f), 3f, 3f, 1f, true, "Strong", "Obstacle"), AudioMaterial.Stone);
+		Sound(Box(Obj("WeakObstacle", s, 0f, 0f, start + 100f), 3f, 3f, 1f, true, "Weak", "Obstacle"), AudioMaterial.Paper);
+		Sound(Box(Obj("SolidObstacle", s, 2.5f, 0f, start + 120f), 2f, 3f, 6f, true, "Solid", "Obstacle"), AudioMaterial.Wood);
 
 		if (next.HasValue)
 		{
