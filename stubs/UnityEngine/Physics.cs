@@ -43,11 +43,10 @@ namespace UnityEngine
 		public Vector3 velocity;
 		internal override Vector3 Size { get { return new Vector3(2f * radius, Math.Max(height, 2f * radius), 2f * radius); } }
 
-		/// <summary>Moves, pushes out of the solid colliders it then overlaps (calling OnControllerColliderHit) and sets velocity.</summary>
+		/// <summary>Moves, pushes out of the solid colliders it then overlaps (calling OnControllerColliderHit) and sets velocity to motion / deltaTime.</summary>
 		public void Move(Vector3 motion)
 		{
-			Vector3 start = transform.position;
-			transform.position = start + motion;
+			transform.position += motion;
 			foreach (Collider other in Physics.All())
 			{
 				if (other == this || other.isTrigger || !other.Live || other.transform.IsChildOf(transform)) continue;
@@ -59,7 +58,7 @@ namespace UnityEngine
 				foreach (Component c in gameObject.components.ToArray())
 					if (c is MonoBehaviour mb && mb.enabled) Messages.Invoke(mb, "OnControllerColliderHit", hit, false);
 			}
-			if (Time.deltaTime > 0f) velocity = (transform.position - start) / Time.deltaTime;
+			if (Time.deltaTime > 0f) velocity = motion / Time.deltaTime;
 		}
 	}
 
