@@ -50,6 +50,7 @@ public class CheckPointScript : MonoBehaviour
 			{
 				GameObject gameObj = Instantiate(newRing, ringsPositions[i], ringsRotations[i]) as GameObject;
 				gameObj.transform.parent = transform.parent.transform;
+				gameObj.name = "Ring";
 				
 				if(transform.parent.name.Substring(7,2) == "A1")
 				{

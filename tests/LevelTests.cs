@@ -219,4 +219,20 @@ public class LevelTests : Game
 		Assert.True(Logged("error: An instance of VictoryScreenMusic is needed in the scene, but there is none."));
 		Host.log.Clear();
 	}
+
+	[Fact]
+	public void UnknownSegmentsAndImpossibleDucksAreRefusedWithAnError()
+	{
+		StartLevel(0f, 0f, -100f);
+		Assert.Null(Find<LevelRepository>("BulletRider").FindLevelPrefab("SegmentQ9"));
+		Assert.True(Logged("error: Cannot find level SegmentQ9"));
+		SwitchingMusicPlayer music = Find<SwitchingMusicPlayer>("Main Camera");
+		Run("1");
+		float full = music.MusicVolume;
+		AudioManager.Instance.DuckMusic(6f, 0.5f, 0.5f, 0.8f);
+		Run("20");
+		Assert.True(Logged("error: Duck totalTime should be greater than inTime and outTime together"));
+		Assert.Equal(full, music.MusicVolume);
+		Host.log.Clear();
+	}
 }

@@ -61,6 +61,8 @@ public class PauseTests : Game
 		Assert.Equal(checkpointScore - 2000f, Rider.cScore.score, 0);
 		Assert.Equal(50f, Rider.turboCharge);
 		Assert.InRange(Rider.velocity.magnitude, 69.5f, 70f);
+		checkpoint.GetComponent<CheckPointScript>().RingsRespawn();
+		Run("1");
 		int rings = 0;
 		foreach (Transform child in checkpoint.parent) if (child.CompareTag("Ring")) rings++;
 		Assert.Equal(2, rings);

@@ -242,8 +242,13 @@ public class RiderTests : Game
 		Assert.Equal(6f, animation["Turbo"].speed);
 		Run("2");
 		Assert.StartsWith("Idle_F_", animation.playing);
-		Find<AnimationAudio>("Player").Footstep("br");
-		Assert.True(Logged("sound: FootHeelRight"));
+		AnimationAudio steps = Find<AnimationAudio>("Player");
+		foreach (string step in new[] { "fl", "br", "xr", "bx" })
+		{
+			Host.log.Clear();
+			steps.Footstep(step);
+			Assert.True(Logged(step == "fl" ? "sound: FootBallLeft" : step == "br" ? "sound: FootHeelRight" : step == "xr" ? "sound: FootBallRight" : "sound: FootHeelLeft"));
+		}
 	}
 
 	[Fact]
@@ -257,5 +262,30 @@ public class RiderTests : Game
 		Run("50 Turbo");
 		Assert.False(Find<ParticleSystem>("RedAlert").isPlaying);
 		Assert.True(Find<ParticleSystem>("TurboExaust").isPlaying);
+	}
+
+	[Fact]
+	public void RicochetScreamAndLaughterClipsNeverRepeatTwiceInARow()
+	{
+		StartLevel(0f, 0f, -100f);
+		AudioManager manager = AudioManager.Instance;
+		AudioClip last = null, lastScream = null, lastLaugh = null;
+		for (int i = 0; i < 20; i++)
+		{
+			AudioClip clip, scream, laugh;
+			AudioClip[] verbs;
+			float volume;
+			bool inVent;
+			manager.GetRicochetClips(out clip, out verbs, out volume, out inVent);
+			manager.GetTurboScream(out scream, out volume);
+			manager.GetLaughter(out laugh, out volume);
+			Assert.NotSame(last, clip);
+			Assert.NotSame(lastScream, scream);
+			Assert.NotSame(lastLaugh, laugh);
+			Assert.Equal(3, verbs.Length);
+			last = clip;
+			lastScream = scream;
+			lastLaugh = laugh;
+		}
 	}
 }
