@@ -104,11 +104,11 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken && mb.enabled && go.activeInHierarchy) yield return mb;
 		}
 
-		internal static void Call(string message) { Call(message, null); }
-		static void Call(string message, object argument)
+		/// <summary>Sends an engine message to the started behaviours that are enabled and active when their turn comes.</summary>
+		static void Call(string message)
 		{
 			foreach (MonoBehaviour mb in Behaviours())
-				if (mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Invoke(mb, message, argument, false);
+				if (mb.started) Messages.Invoke(mb, message, null, false);
 		}
 
 		internal static void AwakeAll(GameObject go)
