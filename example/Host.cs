@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -35,7 +36,8 @@ public static class Host
 		int click = line.IndexOf("click=");
 		string[] words = (click >= 0 ? line.Substring(0, click) : line).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		int frames;
-		if (words.Length == 0 || !int.TryParse(words[0], out frames))
+		if (words.Length == 0 || !int.TryParse(words[0], out frames)
+			|| words.Skip(1).Any(w => w.Contains('=') && !float.TryParse(w.Substring(w.IndexOf('=') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
 		{
 			Console.WriteLine("input: expected '<frames> [held...] [click=<button text>]'");
 			return;
@@ -59,6 +61,7 @@ public static class Host
 				pc.b_superTurbo ? "superturbo" : null, pc.b_death ? "dead" : null, pc.gameLogic.paused ? "paused" : null,
 				pc.riderHitBox.collider.enabled ? null : "turbo", pc.b_HitObstical ? "hit" : null, pc.deathImmunity ? "immune" : null };
 			status += " " + string.Join(",", flags.Where(f => f != null));
+			foreach (Casper ghost in UnityEngine.Object.FindObjectsOfType(typeof(Casper))) status += " ghost " + ghost.transform.position;
 		}
 		return status;
 	}

@@ -202,6 +202,7 @@ public static class Scenes
 		pc.turboDelay = 1f;
 		pc.superTurboMaxSpeed = 200f;
 		pc.tiltAmount = 10f;
+		pc.savePositionData = true;
 		pc.riderHitBox = model;
 		pc.glass = Obj("Glass", rider.transform, 0f, 0f, 3f);
 		pc.ripplePosition = Obj("RipplePosition", rider.transform, 0f, 0f, -1f).transform;
@@ -272,12 +273,14 @@ public static class Scenes
 
 		// Triggers the rider must not pass between two frames are 10 deep. Each wall is tagged for
 		// the side BoundryForce's ray sees it from.
-		Box(Obj("WallLeft", s, 13f, 0f, start / 2), 1f, 26f, SegmentLength, false, "LeftBoundry", "Boundry");
-		Box(Obj("WallRight", s, -13f, 0f, start / 2), 1f, 26f, SegmentLength, false, "RightBoundry", "Boundry");
-		Box(Obj("WallTop", s, 0f, 13f, start / 2), 26f, 1f, SegmentLength, false, "BottomBoundry", "Boundry");
-		Box(Obj("WallBottom", s, 0f, -13f, start / 2), 26f, 1f, SegmentLength, false, "TopBoundry", "Boundry");
-		Sound(Box(Obj("Floor", s, 0f, -11.5f, start / 2), 24f, 1f, SegmentLength, false, "Surface", "Surface"), AudioMaterial.Wood);
-		Sound(Box(Obj("MetalShelf", s, -11.5f, 0f, start / 2), 1f, 4f, SegmentLength, false, null, "Surface"), AudioMaterial.Metal);
+		// Their faces stand 7.5 from the centre line, so BoundryForce's hard push (12 or more from a
+		// wall) leaves a free middle of about 4.5 each way; the floor and the shelf stand inside it.
+		Box(Obj("WallLeft", s, 8f, 0f, start / 2), 1f, 16f, SegmentLength, false, "LeftBoundry", "Boundry");
+		Box(Obj("WallRight", s, -8f, 0f, start / 2), 1f, 16f, SegmentLength, false, "RightBoundry", "Boundry");
+		Box(Obj("WallTop", s, 0f, 8f, start / 2), 16f, 1f, SegmentLength, false, "BottomBoundry", "Boundry");
+		Box(Obj("WallBottom", s, 0f, -8f, start / 2), 16f, 1f, SegmentLength, false, "TopBoundry", "Boundry");
+		Sound(Box(Obj("Floor", s, 0f, -6f, start / 2), 14f, 2f, SegmentLength, false, "Surface", "Surface"), AudioMaterial.Wood);
+		Sound(Box(Obj("MetalShelf", s, -6f, 0f, start / 2), 2f, 4f, SegmentLength, false, null, "Surface"), AudioMaterial.Metal);
 		Sound(Box(Obj("StrongObstacle", s, 0f, 0f, start + 80f), 3f, 3f, 1f, true, "Strong", "Obstacle"), AudioMaterial.Stone);
 		Sound(Box(Obj("WeakObstacle", s, 0f, 0f, start + 100f), 3f, 3f, 1f, true, "Weak", "Obstacle"), AudioMaterial.Paper);
 		Sound(Box(Obj("SolidObstacle", s, 2.5f, 0f, start + 120f), 2f, 3f, 6f, true, "Solid", "Obstacle"), AudioMaterial.Wood);
@@ -344,7 +347,7 @@ public static class Scenes
 		Box(splatter, 24f, 24f, 1f, true);
 		Add<BloodSplatter>(splatter).BloodSplater = Add<ParticleSystem>(splatter);
 
-		GameObject sparks = Obj("SparkEmitter", s, 4f, -11f, start + 60f);
+		GameObject sparks = Obj("SparkEmitter", s, 4f, -5f, start + 60f);
 		Add<ParticleSystem>(sparks);
 		Box(sparks, 1f, 1f, 1f, false);
 		Add<Rigidbody>(sparks);

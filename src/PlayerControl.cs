@@ -409,12 +409,12 @@ public class PlayerControl: MonoBehaviour
                     drift -= -(pointer.right).normalized * driftDeceleration * Time.deltaTime;
                 }
                 
-                else if (Input.GetAxisRaw("Horizontal") < 0.1)
+                else if (Input.GetAxisRaw("Horizontal") < -0.1)
                 {
                     drift -= (pointer.right).normalized * driftDeceleration * Time.deltaTime;
                 }
                 
-                if (Input.GetAxisRaw("Vertical") < 0.1)
+                if (Input.GetAxisRaw("Vertical") < -0.1)
                 {
                     drift -= (pointer.up).normalized * driftDeceleration * Time.deltaTime;
                 }

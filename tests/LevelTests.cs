@@ -112,7 +112,7 @@ public class LevelTests : Game
 		Assert.True(basic.MusicSource.pitch < 0.99f);
 		Assert.True(Find<MusicPlayer>("SingleLoopMusic").MusicLoop.pitch < 0.99f);
 		pc.velocity = new Vector3(0f, 0f, 100f);
-		Run("60");
+		Run("60 Horizontal=1");
 		Assert.Equal(music.MusicVolume, fast.Volume, 3);
 		Assert.Equal(0f, basic.Volume, 3);
 		Assert.Equal(1f, fast.MusicSource.pitch, 1);
@@ -135,7 +135,6 @@ public class LevelTests : Game
 	public void SavedPathComesBackAsAGhostInTheNextRun()
 	{
 		PlayerControl pc = StartLevel(0f, 0f, -100f);
-		pc.savePositionData = true;
 		Run("20");
 		Application.Quit();
 		string[] path = File.ReadAllLines("BulletRider_Data/DynamicData/Player_Path0.txt");

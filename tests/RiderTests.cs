@@ -27,6 +27,11 @@ public class RiderTests : Game
 	public void SteeringBuildsDriftAndTheCameraAndBlurFollowSpeed()
 	{
 		PlayerControl pc = StartLevel(0f, 0f, 0f);
+		Run("50");
+		Assert.True(Mathf.Abs(pc.transform.position.x) < 0.1f && Mathf.Abs(pc.transform.position.y) < 0.1f);
+		int frame = Time.frameCount;
+		Run("5 Horizontal=abc");
+		Assert.Equal(frame, Time.frameCount);
 		Quaternion spin = GameObject.Find("Bullet").transform.rotation;
 		Run("10 Horizontal=1");
 		Assert.True(pc.drift.x > 2f && pc.transform.position.x > 0.3f);
@@ -167,7 +172,7 @@ public class RiderTests : Game
 	[Fact]
 	public void GrindingOnASurfaceStartsKeepsAndStops()
 	{
-		PlayerControl pc = StartLevel(0f, -10.4f, 20f);
+		PlayerControl pc = StartLevel(0f, -4.4f, 20f);
 		pc.turboCharge = 50f;
 		Run("5");
 		ObstacleAudioHandler floor = GameObject.Find("SegmentA1/Floor").GetComponent<ObstacleAudioHandler>();
@@ -183,7 +188,7 @@ public class RiderTests : Game
 	[Fact]
 	public void BoundaryWallsPushTheRiderBack()
 	{
-		PlayerControl pc = StartLevel(-6f, 0f, 20f);
+		PlayerControl pc = StartLevel(-5f, 3f, 20f);
 		pc.drift = Vector3.zero;
 		Run("5");
 		Assert.True(pc.drift.x > 5f);
