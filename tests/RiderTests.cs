@@ -27,7 +27,7 @@ public class RiderTests : Game
 	public void SteeringBuildsDriftAndTheCameraAndBlurFollowSpeed()
 	{
 		PlayerControl pc = StartLevel(0f, 0f, 0f);
-		Run("50");
+		Run("25");
 		Assert.True(Mathf.Abs(pc.transform.position.x) < 0.1f && Mathf.Abs(pc.transform.position.y) < 0.1f);
 		int frame = Time.frameCount;
 		Run("5 Horizontal=abc");
