@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -36,14 +35,12 @@ public static class Host
 		int click = line.IndexOf("click=");
 		string[] words = (click >= 0 ? line.Substring(0, click) : line).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		int frames;
-		if (words.Length == 0 || !int.TryParse(words[0], out frames)
-			|| words.Skip(1).Any(w => w.Contains('=') && !float.TryParse(w.Substring(w.IndexOf('=') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+		if (words.Length == 0 || !int.TryParse(words[0], out frames) || !Input.Set(words.Skip(1)))
 		{
 			Console.WriteLine("input: expected '<frames> [held...] [click=<button text>]'");
 			return;
 		}
 		if (click >= 0) Engine.clicks.Add(line.Substring(click + 6).Trim());
-		Input.Set(words.Skip(1));
 		for (int i = 0; i < frames && !Engine.quit; i++) Engine.Frame();
 		Engine.clicks.Clear();
 	}

@@ -35,17 +35,22 @@ namespace UnityEngine
 		static HashSet<string> held = new HashSet<string>(), last = new HashSet<string>(), next = new HashSet<string>();
 		static Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
 
-		/// <summary>Sets what the host holds from the next frame on: button and key names, and "Axis=value".</summary>
-		public static void Set(IEnumerable<string> names)
+		/// <summary>Sets what the host holds from the next frame on: button and key names, and "Axis=value"; false, changing nothing, when a value is not a number.</summary>
+		public static bool Set(IEnumerable<string> names)
 		{
-			next = new HashSet<string>();
-			nextAxes = new Dictionary<string, float>();
+			HashSet<string> buttons = new HashSet<string>();
+			Dictionary<string, float> values = new Dictionary<string, float>();
 			foreach (string n in names)
 			{
 				int eq = n.IndexOf('=');
-				if (eq > 0) nextAxes[n.Substring(0, eq)] = float.Parse(n.Substring(eq + 1), CultureInfo.InvariantCulture);
-				else next.Add(n);
+				float value;
+				if (eq < 0) buttons.Add(n);
+				else if (float.TryParse(n.Substring(eq + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value)) values[n.Substring(0, eq)] = value;
+				else return false;
 			}
+			next = buttons;
+			nextAxes = values;
+			return true;
 		}
 
 		internal static void Reset()
