@@ -254,7 +254,7 @@ public static class Scenes
 	/// <summary>
 	/// One segment of tunnel, SegmentLength long, with its pivot at its Exit and its Entrance
 	/// SegmentLength behind it, as LevelGeneration aligns them. next names the segment its
-	/// LevelGeneration trigger builds; the last one ends in a LevelEnd trigger instead.
+	/// LevelGeneration trigger at the Entrance builds; the last one ends in a LevelEnd trigger instead.
 	/// </summary>
 	static GameObject Segment(string name, Transform parent, LevelTypes? next, Transform prefabs)
 	{
@@ -287,7 +287,8 @@ public static class Scenes
 
 		if (next.HasValue)
 		{
-			GameObject generator = Obj("LevelGeneration", s, 0f, 0f, start + 30f);
+			// Wholly before the checkpoint's box, so a rider put back at the checkpoint never enters it again.
+			GameObject generator = Obj("LevelGeneration", s, 0f, 0f, start);
 			Box(generator, 30f, 30f, 10f, true);
 			LevelGeneration generation = Add<LevelGeneration>(generator);
 			generation.Exit = exitLevel;

@@ -58,7 +58,7 @@ public abstract class Game : IDisposable
 	{
 		StartLevel(0f, 0f, 0f);
 		Run("25");
-		Rider.transform.position = new Vector3(0f, 0f, 205f);
+		Rider.transform.position = new Vector3(0f, 0f, 195f);
 		Run("25");
 		return Rider;
 	}

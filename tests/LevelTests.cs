@@ -28,10 +28,7 @@ public class LevelTests : Game
 	[Fact]
 	public void VentSegmentSwitchesTheMusicToTheVentStemAndBack()
 	{
-		StartLevel(0f, 0f, 0f);
-		Run("25");
-		Rider.transform.position = new Vector3(0f, 0f, 205f);
-		Run("25");
+		BuildTrack();
 		Assert.True(AudioManager.Instance.IsInVent);
 		Run("40");
 		SwitchingMusicPlayer music = Find<SwitchingMusicPlayer>("Main Camera");

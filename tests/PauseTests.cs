@@ -66,6 +66,8 @@ public class PauseTests : Game
 		int rings = 0;
 		foreach (Transform child in checkpoint.parent) if (child.CompareTag("Ring")) rings++;
 		Assert.Equal(2, rings);
+		Run("20");
+		Assert.Single(Object.FindObjectsOfType(typeof(ExitLevel)), e => ((ExitLevel)e).transform.parent.name == "SegmentV1(Clone)");
 	}
 
 	[Fact]
