@@ -192,7 +192,7 @@ public class BulletEffects : MonoBehaviour
 		int layerMask = 1 << LayerMask.NameToLayer("Surface");
 		if(Physics.Raycast(transform.position, -transform.up, out Hit, Mathf.Infinity, layerMask)){
 			ObstacleAudioHandler obsAudio = Hit.collider.gameObject.GetComponent<ObstacleAudioHandler>();
-			switch(obsAudio.ObstacleAudioMaterial){
+			switch(obsAudio != null ? obsAudio.ObstacleAudioMaterial : AudioMaterial.Off){
 			case AudioMaterial.Wood:
 				Grind(Hit, sparkBottom, sparkBirthBottom, sparkMaterialWoodB);
 				break;
@@ -211,7 +211,7 @@ public class BulletEffects : MonoBehaviour
 		#region Left grind
 		if(Physics.Raycast(transform.position, -transform.right, out Hit, Mathf.Infinity, layerMask)){
 			ObstacleAudioHandler obsAudio = Hit.collider.gameObject.GetComponent<ObstacleAudioHandler>();
-			switch(obsAudio.ObstacleAudioMaterial){
+			switch(obsAudio != null ? obsAudio.ObstacleAudioMaterial : AudioMaterial.Off){
 			case AudioMaterial.Wood:
 				Grind(Hit, sparkLeft, sparkBirthLeft, sparkMaterialWoodL);
 				break;
@@ -236,7 +236,7 @@ public class BulletEffects : MonoBehaviour
 		#region Right grind
 		if(Physics.Raycast(transform.position, transform.right, out Hit, Mathf.Infinity, layerMask)){
 			ObstacleAudioHandler obsAudio = Hit.collider.gameObject.GetComponent<ObstacleAudioHandler>();
-			switch(obsAudio.ObstacleAudioMaterial){
+			switch(obsAudio != null ? obsAudio.ObstacleAudioMaterial : AudioMaterial.Off){
 			case AudioMaterial.Wood:
 				Grind(Hit, sparkRight, sparkBirthRight, sparkMaterialWoodR);
 				break;
@@ -275,7 +275,7 @@ public class BulletEffects : MonoBehaviour
 			 Physics.Raycast(transform.position, transform.right, out Hit, 3, layerMask1) ||
 			 Physics.Raycast(transform.position, -transform.right, out Hit, 3, layerMask1)){
 			ObstacleAudioHandler obsAudio = Hit.collider.gameObject.GetComponent<ObstacleAudioHandler>();
-			switch(obsAudio.ObstacleAudioMaterial){
+			switch(obsAudio != null ? obsAudio.ObstacleAudioMaterial : AudioMaterial.Off){
 			case AudioMaterial.Wood:
 				impact = impactWood;
 				break;

@@ -183,6 +183,19 @@ public class RiderTests : Game
 		pc.transform.position = new Vector3(0f, 0f, pc.transform.position.z);
 		Run("3");
 		Assert.False(floor.IsGrinding);
+
+		// A surface, then an obstacle, with no ObstacleAudioHandler, below and beside the rider: no
+		// script may throw on it.
+		GameObject plain = new GameObject("Plain");
+		plain.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 40f);
+		plain.layer = LayerMask.NameToLayer("Surface");
+		foreach (Vector3 side in new[] { new Vector3(0f, -3f, 15f), new Vector3(3f, 0f, 15f) })
+		{
+			plain.transform.position = pc.transform.position + side;
+			Run("2");
+		}
+		plain.layer = LayerMask.NameToLayer("Obstacle");
+		Run("2");
 	}
 
 	[Fact]
