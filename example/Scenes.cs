@@ -122,7 +122,7 @@ public static class Scenes
 		trailer.Path = CinematicPaths.TrailerPath;
 		trailer.Targets = new[] { Obj("Target1", null, 0f, 0f, 50f).transform, Obj("Target2", null, 10f, 0f, 100f).transform };
 		trailer.speed = 10;
-		Add<Buttons.GUITest>(Obj("Loader"));
+		Add<Buttons>(Obj("Loader"));
 	}
 
 	// The level

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class Buttons : MonoBehaviour
 {
+	// The loader menu is the nested GUITest, which the editor cannot attach on its own.
+	void Start(){
+		gameObject.AddComponent<GUITest>();
+	}
+
 	public class GUITest : MonoBehaviour {
 		void OnGUI(){
 			GUI.Box (new Rect (10, 10, 100, 90), "Loader Menu");
