@@ -265,7 +265,7 @@ public class SwitchingMusicPlayer : MonoBehaviour {
 	public void SwitchOutOfVent() {
 		basicLoopIdx = savedBasicLoopIdx;
 		highSpeedLoopIdx = savedHighSpeedLoopIdx;
-		MusicLoopUpdate();
+		SwitchStems(RelSpeed() > HighSpeedMusicThres ? highSpeedLoopIdx : basicLoopIdx, CrossfadeTime, 0.1f);
 	}
 
 	//*****************************************

@@ -34,9 +34,14 @@ public class LevelTests : Game
 		SwitchingMusicPlayer music = Find<SwitchingMusicPlayer>("Main Camera");
 		Assert.Equal(music.MusicVolume, Find<MusicStem>("MainMusicStem5").Volume, 3);
 		Assert.Equal(0f, Find<MusicStem>("MainMusicStem1").Volume, 3);
+		// Out of the vent at a speed between the slow and the fast stem's thresholds.
+		Rider.velocity = new Vector3(0f, 0f, 80f);
 		Rider.transform.position = new Vector3(0f, 0f, 390f);
 		Run("10");
 		Assert.False(AudioManager.Instance.IsInVent);
+		Run("50");
+		Assert.Equal(music.MusicVolume, Find<MusicStem>("MainMusicStem1").Volume, 3);
+		Assert.Equal(0f, Find<MusicStem>("MainMusicStem5").Volume, 3);
 	}
 
 	[Fact]
