@@ -24,6 +24,6 @@ public class AudioUtils {
 	}
 
 	public static ulong CalculateDelay(float timeMS) {
-		return (ulong)Mathf.Round(timeMS * 44100.0f);
+		return (ulong)Mathf.Round(timeMS * 44.1f);
 	}
 }

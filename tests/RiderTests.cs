@@ -134,6 +134,10 @@ public class RiderTests : Game
 		Assert.Equal(1f, GamePad.LeftMotor);
 		Assert.True(Logged("sound: RicochetClips") && Logged("sound: RicochetVentVerb"));
 		Assert.True(Find<CameraControl>("Main Camera").ricochetCameraEnd);
+		// The vent's first slap comes 120 to 150 ms after the ricochet.
+		Run("10");
+		AudioSource slap = System.Array.Find(GameObject.Find("DirectionChanger").GetComponents<AudioSource>(), a => a.clip != null && a.clip.name.StartsWith("RicochetVentSlap1"));
+		Assert.True(slap.time > 0f);
 	}
 
 	[Fact]
