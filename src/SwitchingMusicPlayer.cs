@@ -121,7 +121,7 @@ public class SwitchingMusicPlayer : MonoBehaviour {
 	//*****************************************
 	public void UpdateBoundaryForceFactor(float force) {
 		float boundFactor = 1f + Mathf.Sqrt(force / 1000f);
-		boundaryForceFactor = Mathf.Max(boundaryForceFactor, boundFactor);
+		boundaryForceFactor = boundFactor;
 	}
 
 	private AudioSource mainWindLoop;
