@@ -107,6 +107,10 @@ public class CloseCalls : MonoBehaviour {
 									b_CCR = true;
 								
 							}
+							else
+							{
+								b_CCR = false;
+							}
 							
 					}
 					else
@@ -122,18 +126,21 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								 StartCoroutine(ChargeGauge(30f));
 								
-								
+								playerControl. numberCloseCSalls +=1;
 								b_CCL = true;
 							}
-							if(Hit.collider.gameObject.CompareTag("Solid"))
+							else if(Hit.collider.gameObject.CompareTag("Solid"))
 							{
 								playerControl.turboCharge+= closeCallBonus;
 								StartCoroutine(ChargeGauge(30f));
 								
-								
+								playerControl. numberCloseCSalls +=1;
 								b_CCL = true;
 							}
-							playerControl. numberCloseCSalls +=1;
+							else
+							{
+								b_CCL = false;
+							}
 								
 					}
 					else
@@ -151,7 +158,7 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								StartCoroutine(ChargeGauge(30f));
 								
-								
+								playerControl. numberCloseCSalls +=1;
 								b_CCT = true;
 						}
 						else if(Hit.collider.gameObject.CompareTag("Solid"))
@@ -159,14 +166,13 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								StartCoroutine(ChargeGauge(30f));
 								
-								
+								playerControl. numberCloseCSalls +=1;
 								b_CCT = true;
 						}
 						else
 						{
 							b_CCT = false;
 						}
-						playerControl. numberCloseCSalls +=1;
 						
 					}
 					else
@@ -281,7 +287,9 @@ public class CloseCalls : MonoBehaviour {
    IEnumerator ChargeGauge(float haloSpeed)
 	{
 		// The halo starts at range 70 and shrinks by haloSpeed per second until it reaches 10,
-		// then turns off. At 30 per second this takes 2 seconds.
+		// then turns off. At 30 per second this takes 2 seconds. A close call while it shrinks
+		// only sets the running halo back to 70.
+		if(TurboHalo.enabled) { TurboHalo.range =70; yield break; }
 		TurboHalo.enabled = true;
 		TurboHalo.range =70;
 		while(TurboHalo.range >10)
