@@ -6,7 +6,7 @@ public class WindLines : MonoBehaviour
 	
 	void Update () 
 	{
-		if(playerControl.controller.velocity.magnitude >= 80)
+		if(playerControl.controller.velocity.magnitude >= 80 && playerControl.controller.velocity.magnitude <= playerControl.maxSpeed)
 		{
 			particleSystem.Emit(1);
 		}
