@@ -194,6 +194,7 @@ public class GameLogic : MonoBehaviour
 			amanager.DuckMusicIn(8, 0.2f);
 			amanager.Pause();
 			yield return new WaitForSeconds(0.201f);
+			if (paused == false) yield break;
 		    pauseMenu_script.menu.enabled = true;
 		    pauseMenu_script.currentSelection = 0;
 		    pauseMenu_script.pauseMenuActive = true;
