@@ -13,12 +13,12 @@ public class MenuItem : MonoBehaviour {
   		if(on)
   		{
   			iTween.MoveTo(gameObject, new Vector3(-2f, transform.position.y, transform.position.z), 15);
-  			iTween.RotateTo(gameObject, new Vector3(transform.rotation.x, 230f, transform.rotation.z), 1f); 
+  			iTween.RotateTo(gameObject, new Vector3(transform.eulerAngles.x, 230f, transform.eulerAngles.z), 1f); 
   		}
   		else
   		{
   			iTween.MoveTo(gameObject, new Vector3(0f, transform.position.y, transform.position.z), 1);  
-  			iTween.RotateTo(gameObject, new Vector3(transform.rotation.x, 270f, transform.rotation.z), 1f); 
+  			iTween.RotateTo(gameObject, new Vector3(transform.eulerAngles.x, 270f, transform.eulerAngles.z), 1f); 
   		}
   	}	
 
