@@ -11,6 +11,7 @@ public class PlayerControl: MonoBehaviour
     //Speed
     public float initialSpeed = 70;
     public float maxSpeed;
+    private float startMaxSpeed;
     public int deathSpeed = 50;
     private float speedMemory;
     public float deceleration;
@@ -190,6 +191,7 @@ public class PlayerControl: MonoBehaviour
         solidImpact = difficulty[curDifficulty].z;
         
         SetDeceleration();
+        startMaxSpeed = maxSpeed;
         
         //References
         bulletEffects = GameObject.Find("BulletRider").GetComponent<BulletEffects>();
@@ -922,7 +924,7 @@ public class PlayerControl: MonoBehaviour
         b_superTurbo = false;
         canTurbo = true;
         
-        maxSpeed = 120f;
+        maxSpeed = startMaxSpeed;
         SetDeceleration();
     }
     
@@ -993,9 +995,9 @@ public class PlayerControl: MonoBehaviour
             velocity += pointer.forward.normalized * weakSpeedBoost * Time.deltaTime;
             yield return 0;
         }
-        turboRotation -= 800f * ammountOfBonuses;
-        maxSpeed -= bonusMaxSpeed * ammountOfBonuses;
-        ammountOfBonuses = 0;
+        turboRotation -= 800f;
+        maxSpeed -= bonusMaxSpeed;
+        ammountOfBonuses--;
         
     }
 
