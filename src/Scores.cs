@@ -88,7 +88,7 @@ public class Scores : MonoBehaviour
 			
 			foreach (string line in lines)
 			{
-				string[] split = line.Split(new char[]{'_'});
+				string[] split = line.Split(new char[]{'_'}, 2);
 				
 				ScoreItem item = new ScoreItem(float.Parse(split[0]), split[1]);
 				bestScores.Add(item);
