@@ -262,7 +262,7 @@ public class BulletEffects : MonoBehaviour
 				StartCoroutine(SecondDelay());
 				GameObject[] rSpark = GameObject.FindGameObjectsWithTag ("rSpark");
 				for ( int i = 0; i < rSpark.Length; i++){
-					Destroy(rSpark[i]);
+					Destroy(rSpark[i], 1.0f);
 				}
 			}
 		}
