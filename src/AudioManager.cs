@@ -326,8 +326,8 @@ public class AudioManager : MonoBehaviour {
 
 	#region music affecting functions
 
-	public void DuckMusicIn(float duckbByDb, float inTime) {
-		float dbFactor = MusicVolume * AudioUtils.dbConversion(-duckbByDb);
+	public void DuckMusicIn(float duckByDb, float inTime) {
+		float dbFactor = MusicVolume * AudioUtils.dbConversion(-duckByDb);
 		MusicPlayer.Duck(dbFactor, inTime);
 	}
 

@@ -97,7 +97,7 @@ public class CameraControl : MonoBehaviour
 				if (Input.GetButtonUp("Turbo") || Input.GetKey(KeyCode.Space)) {
 					StopCoroutine("FadeOut");
 					playerControl.StopCoroutine("Death");
-					playerControl.ReSpwan();
+					playerControl.Respawn();
 				}
 
 			}

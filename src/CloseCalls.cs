@@ -94,7 +94,7 @@ public class CloseCalls : MonoBehaviour {
 								   StartCoroutine(ChargeGauge(30f));
 								
 								
-								playerControl. numberCloseCSalls +=1;
+								playerControl. numberCloseCalls +=1;
 								b_CCR = true;
 								
 							}
@@ -103,7 +103,7 @@ public class CloseCalls : MonoBehaviour {
 									playerControl.turboCharge+= closeCallBonus;
 									StartCoroutine(ChargeGauge(30f));
 								
-									playerControl. numberCloseCSalls +=1;
+									playerControl. numberCloseCalls +=1;
 									b_CCR = true;
 								
 							}
@@ -126,7 +126,7 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								 StartCoroutine(ChargeGauge(30f));
 								
-								playerControl. numberCloseCSalls +=1;
+								playerControl. numberCloseCalls +=1;
 								b_CCL = true;
 							}
 							else if(Hit.collider.gameObject.CompareTag("Solid"))
@@ -134,7 +134,7 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								StartCoroutine(ChargeGauge(30f));
 								
-								playerControl. numberCloseCSalls +=1;
+								playerControl. numberCloseCalls +=1;
 								b_CCL = true;
 							}
 							else
@@ -158,7 +158,7 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								StartCoroutine(ChargeGauge(30f));
 								
-								playerControl. numberCloseCSalls +=1;
+								playerControl. numberCloseCalls +=1;
 								b_CCT = true;
 						}
 						else if(Hit.collider.gameObject.CompareTag("Solid"))
@@ -166,7 +166,7 @@ public class CloseCalls : MonoBehaviour {
 								playerControl.turboCharge+= closeCallBonus;
 								StartCoroutine(ChargeGauge(30f));
 								
-								playerControl. numberCloseCSalls +=1;
+								playerControl. numberCloseCalls +=1;
 								b_CCT = true;
 						}
 						else
@@ -201,7 +201,7 @@ public class CloseCalls : MonoBehaviour {
 								
 								
 								}
-							playerControl. numberCloseCSalls +=1;
+							playerControl. numberCloseCalls +=1;
 					}
 					else
 					{

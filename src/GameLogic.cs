@@ -100,9 +100,9 @@ public class GameLogic : MonoBehaviour
 		GUI.skin.label.fontSize = 55;
 		
 		// Score per second of unpaused play; for example, 12000 points over 40 s is shown as 0300.
-		float currentScore2 = playerControl.cScore.score / gameDuration;
+		float scorePerSecond = playerControl.cScore.score / gameDuration;
 		
-		GUI.Label(new Rect(GuiScale.width * 0.5f,GuiScale.height * 0.05f,400,400), currentScore2.ToString("0000"));
+		GUI.Label(new Rect(GuiScale.width * 0.5f,GuiScale.height * 0.05f,400,400), scorePerSecond.ToString("0000"));
 		
 		if(playerControl.turboCharge >= playerControl.superTurboDrain && !beenAlerted)
 		{

@@ -34,9 +34,9 @@ private AudioManager manager;
 			{
 			// The name comes from the two enum values; for example, connector A and numerator 3
 			// give SegmentA3. It must match a prefab name in Segments exactly.
-			string connecter = "Segment" +connector.ToString() + ((int)numerator).ToString();
+			string segmentName = "Segment" +connector.ToString() + ((int)numerator).ToString();
 
-				GameObject newLevelPrefab = Instantiate(levelRepository.FindLevelPrefab(connecter),
+				GameObject newLevelPrefab = Instantiate(levelRepository.FindLevelPrefab(segmentName),
 				        										Exit.transform.position, 
 				        										Exit.transform.rotation ) as GameObject;
 

@@ -37,14 +37,14 @@ string[] tips = new string[]{"Tip: Narrowly missing obstacles charges up your Tu
 	, "Tip: Metallic Objects will Ricochet your bullet into a new direction."
 	, "Tip: If at first you dont't succeed... well that's what Bullet Riders are for!"}; 
 
-int chosenSring;
+int chosenTip;
 
 AsyncOperation async;
 
 void Start()
 {
 // Integer Random.Range excludes its upper bound, so the index always falls inside tips.
-chosenSring = Random.Range(0,tips.Length); 
+chosenTip = Random.Range(0,tips.Length); 
 		
 StartCoroutine("load");
 StartCoroutine("delay");
@@ -56,7 +56,7 @@ void OnGUI()
 	GUI.skin.label.fontSize = 30;
 	// In 1920x1080 units, x 0.1, y 0, w 0.8 and z 0.8 give a box 212 from the left, 864 from the
 	// top, 1536 wide and 324 high.
-	GUI.Label(new Rect(20 + (StringsOffset.x * GuiScale.width),StringsOffset.y + (StringsOffset.w * GuiScale.height),StringsOffset.z * GuiScale.width,GuiScale.height * 0.3f),tips[chosenSring].ToString());
+	GUI.Label(new Rect(20 + (StringsOffset.x * GuiScale.width),StringsOffset.y + (StringsOffset.w * GuiScale.height),StringsOffset.z * GuiScale.width,GuiScale.height * 0.3f),tips[chosenTip].ToString());
 	
 }	
 	

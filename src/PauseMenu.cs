@@ -74,7 +74,7 @@ public class PauseMenu : MonoBehaviour
 			if(currentSelection == 0 && deathMenuActive)
 			{
 				deathMenuActive = false;
-				GameObject.Find("BulletRider").GetComponent<PlayerControl>().ReSpwan();
+				GameObject.Find("BulletRider").GetComponent<PlayerControl>().Respawn();
 			}
 			else if(currentSelection == 0)
 			{

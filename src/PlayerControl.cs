@@ -119,7 +119,7 @@ public class PlayerControl: MonoBehaviour
     // scores
     public Scores cScore;
     public int ringsCollected;
-    public int numberCloseCSalls;
+    public int numberCloseCalls;
     public float timeInTurbo;
     
     //Super Turbo
@@ -478,7 +478,7 @@ public class PlayerControl: MonoBehaviour
     }
 
     // Respawn
-    public void ReSpwan()
+    public void Respawn()
     {
         GamePad.SetVibration(PlayerIndex.One,0,0);
         
@@ -746,12 +746,12 @@ public class PlayerControl: MonoBehaviour
         
         //Sets score
         PlayerPrefs.SetInt("ringsCollected", ringsCollected);
-        PlayerPrefs.SetInt("CloseCSalls", numberCloseCSalls);
+        PlayerPrefs.SetInt("CloseCSalls", numberCloseCalls);
         PlayerPrefs.SetFloat("FinalSpeed", ForwardVelocity);
         PlayerPrefs.SetFloat("GameDuration", gameLogic.gameDuration);
         
         int ringScore = ringsCollected * 100;
-        int closeCallScore = numberCloseCSalls * 10;
+        int closeCallScore = numberCloseCalls * 10;
         float speedScore = ForwardVelocity * 10;
         
         //Score multipliers

@@ -60,7 +60,7 @@ public class LevelTests : Game
 		Run("30");
 		Assert.Equal("Ending", Application.loadedLevelName);
 		float score = scores.score, duration = pc.gameLogic.gameDuration, speed = pc.ForwardVelocity;
-		int rings = pc.ringsCollected, closeCalls = pc.numberCloseCSalls;
+		int rings = pc.ringsCollected, closeCalls = pc.numberCloseCalls;
 		Assert.Equal(rings, PlayerPrefs.GetInt("ringsCollected"));
 		Assert.Equal(closeCalls, PlayerPrefs.GetInt("CloseCSalls"));
 		Assert.Equal(duration, PlayerPrefs.GetFloat("GameDuration"), 2);
@@ -177,7 +177,7 @@ public class LevelTests : Game
 		pc.velocity = new Vector3(0f, 0f, 90f);
 		Run("2");
 		Assert.True(Find<ParticleSystem>("WindLines").particleCount > 0);
-		pc.ReSpwan();
+		pc.Respawn();
 		Run("1");
 		Assert.Equal(new Vector3(8f, 0f, 175f), door.position);
 		Screen.width = 1920;

@@ -165,7 +165,7 @@ public class RiderTests : Game
 		pc.turboCharge = 50f;
 		Run("3");
 		Assert.True(pc.turboCharge > 51f);
-		Assert.True(pc.numberCloseCSalls > 0);
+		Assert.True(pc.numberCloseCalls > 0);
 		Assert.True(GameObject.Find("BulletRider").GetComponent<CloseCalls>().b_CCR);
 		Assert.True(Logged("sound: WhooshLowStems") && Logged("sound: WhooshHiStems"));
 		Assert.True(Find<SwitchingMusicPlayer>("Main Camera").MusicVolume < AudioManager.Instance.MusicVolume);
