@@ -14,6 +14,6 @@ public class DirectionScript : MonoBehaviour {
 	
 	{
         Gizmos.color = Color.magenta;
-        Gizmos.DrawRay(myArrow.transform.position, myArrow.transform.TransformDirection(Vector3.forward) * (float)gizmosDistance);
+        Gizmos.DrawRay(myArrow.transform.position, myArrow.transform.TransformDirection(Vector3.forward) * gizmosDistance);
 	}
 }

@@ -61,9 +61,8 @@ public class GameLogic : MonoBehaviour
 		CloseCallTutDisplay = Resources.Load("Close Call Display") as Texture2D;
 		
 		pauseMenu_script = GameObject.Find("Pause_Menu").GetComponent<PauseMenu>();
-		GameObject _playerPosition = GameObject.Find("BulletRider");
-		playerControl = _playerPosition.GetComponent<PlayerControl>();
-		playerPosition = _playerPosition;
+		playerPosition = GameObject.Find("BulletRider");
+		playerControl = playerPosition.GetComponent<PlayerControl>();
 		
 		// Places this object at the rider's starting position.
 		transform.position = playerPosition.transform.position;

@@ -56,7 +56,7 @@ void OnGUI()
 	GUI.skin.label.fontSize = 30;
 	// In 1920x1080 units, x 0.1, y 0, w 0.8 and z 0.8 give a box 212 from the left, 864 from the
 	// top, 1536 wide and 324 high.
-	GUI.Label(new Rect(20 + (StringsOffset.x * GuiScale.width),StringsOffset.y + (StringsOffset.w * GuiScale.height),StringsOffset.z * GuiScale.width,GuiScale.height * 0.3f),tips[chosenTip].ToString());
+	GUI.Label(new Rect(20 + (StringsOffset.x * GuiScale.width),StringsOffset.y + (StringsOffset.w * GuiScale.height),StringsOffset.z * GuiScale.width,GuiScale.height * 0.3f),tips[chosenTip]);
 	
 }	
 	

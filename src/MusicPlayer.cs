@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 public class MusicPlayer : MonoBehaviour{
-	const float twoPi = 6.2831855f;
+	const float twoPi = 2.0f * Mathf.PI;
 
 	private AudioManager manager;
 	private PlayerControl pc;
@@ -84,7 +84,7 @@ public class MusicPlayer : MonoBehaviour{
 	}
 
 	private float CalculatePitch() {
-		return PitchScaler((pc.ForwardVelocity - Math.Max((float)pc.deathSpeed, 1f)) / Math.Max((float)pc.deathSpeed, 1f));
+		return PitchScaler((pc.ForwardVelocity - Math.Max(pc.deathSpeed, 1f)) / Math.Max(pc.deathSpeed, 1f));
 	}
 
 	private float PitchScaler(float velDiffRel) {

@@ -685,7 +685,7 @@ public class PlayerControl: MonoBehaviour
         
 			case "CinematicObject":
                 
-				GamePad.SetVibration(PlayerIndex.One, 0 / 2, 0 / 2);
+				GamePad.SetVibration(PlayerIndex.One, 0, 0);
 				cinematic = true;
 				cameraControl.Cinematic();
             
@@ -767,8 +767,7 @@ public class PlayerControl: MonoBehaviour
     
     private void OnControllerColliderHit(ControllerColliderHit hit) {
         drift = Vector3.Reflect(drift, hit.normal.normalized);
-        Vector3 unstuckDrift = hit.normal.normalized * 5f;
-        drift = unstuckDrift;
+        drift = hit.normal.normalized * 5f;
     }
 
     // relative speed >0 when going faster than deathspeed
@@ -1027,15 +1026,15 @@ public class PlayerControl: MonoBehaviour
     {
         GamePad.SetVibration(PlayerIndex.One, 1f, 1f);
         yield return new WaitForSeconds(0.5f);
-        GamePad.SetVibration(PlayerIndex.One, 0 / 2, 0 / 2);
+        GamePad.SetVibration(PlayerIndex.One, 0, 0);
     }
     
     public IEnumerator grindVibration()
     {
         isVibrating = true;
-        GamePad.SetVibration(PlayerIndex.One, 0 / 2, 0.2f);
+        GamePad.SetVibration(PlayerIndex.One, 0, 0.2f);
         yield return null;
-        GamePad.SetVibration(PlayerIndex.One, 0 / 2, 0 / 2);
+        GamePad.SetVibration(PlayerIndex.One, 0, 0);
         isVibrating = false;
     }
     
@@ -1049,11 +1048,11 @@ public class PlayerControl: MonoBehaviour
             motorVibration = Mathf.Clamp(motorVibration, 0, maximumVibration);
             
             //sets the vibration in the joystick
-            GamePad.SetVibration(PlayerIndex.One, 0 / 2, motorVibration);
+            GamePad.SetVibration(PlayerIndex.One, 0, motorVibration);
             yield return null;
         }
         
-        GamePad.SetVibration(PlayerIndex.One, 0 / 2, 0 / 2);
+        GamePad.SetVibration(PlayerIndex.One, 0, 0);
         
         motorVibration = 0;
         vibeOn = false;
@@ -1063,9 +1062,8 @@ public class PlayerControl: MonoBehaviour
     {
         deathImmunity = true;
         float time = 0f;
-        float duration = immunityTime;
         
-        while (time <= duration)
+        while (time <= immunityTime)
         {
             time += Time.deltaTime;
                         

@@ -102,7 +102,7 @@ public class Scores : MonoBehaviour
 		
 		for(int i = 0; i < bestScores.Count; i++)
 		{
-			lines[i] = bestScores[i].score.ToString()+"_"+bestScores[i].name.ToString();
+			lines[i] = bestScores[i].score.ToString()+"_"+bestScores[i].name;
 		}
 		
 		File.WriteAllLines(bestScoresFileName, lines);

@@ -113,15 +113,14 @@ public class SwitchingMusicPlayer : MonoBehaviour {
 	}
 	
 	private float RelSpeed() {
-		return pc.ForwardVelocity / Math.Max(1f, (float)pc.deathSpeed) - 1f;
+		return pc.ForwardVelocity / Math.Max(1f, pc.deathSpeed) - 1f;
 	}
 	
 	//*****************************************
 	// Wind Stuff
 	//*****************************************
 	public void UpdateBoundaryForceFactor(float force) {
-		float boundFactor = 1f + Mathf.Sqrt(force / 1000f);
-		boundaryForceFactor = boundFactor;
+		boundaryForceFactor = 1f + Mathf.Sqrt(force / 1000f);
 	}
 
 	private AudioSource mainWindLoop;
