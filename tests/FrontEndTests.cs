@@ -1,6 +1,6 @@
 /*
- * Jobs 1-5, 29 and 30: the splash, the menu and its audio, the loading screen, the cinematic, the
- * trailer camera and the level loader.
+ * The splash, the menu and its audio, the loading screen, the cinematic, the trailer camera and
+ * the level loader.
  */
 using UnityEngine;
 using Xunit;

@@ -1,6 +1,6 @@
 /*
- * Jobs 18-20, 25, 26, 28 and 31-33: level generation, level end, scores, music, the ghost, set
- * pieces, image effects, the direction gizmo and the singleton.
+ * Level generation, level end, scores, music, the ghost, set pieces, image effects, the direction
+ * gizmo and the singleton.
  */
 using System.IO;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * Jobs 10, 11 and 22: death, respawn and the pause menu with its settings.
+ * Death, respawn and the pause menu with its settings.
  */
 using UnityEngine;
 using XInputDotNetPure;

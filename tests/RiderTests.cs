@@ -1,5 +1,5 @@
 /*
- * Jobs 6-9, 12-17, 21, 23, 24 and 27: the rider and what flies with it, in the example level.
+ * The rider and what flies with it, in the example level.
  */
 using UnityEngine;
 using XInputDotNetPure;
