@@ -99,15 +99,15 @@ public class MusicStem : MonoBehaviour {
 
 		// calculate the wobble
 		float frequency = WobbleFreq(normPitchDiff);
-		float cosAmp = (float)Math.Sin(twoPi * frequency * elapsedTime);
+		float wobble = (float)Math.Sin(twoPi * frequency * elapsedTime);
 		// increment the counter
 		elapsedTime = elapsedTime + dt;
 		
 		// apply the cubic wobble to the pitch
-		pitch = meanPitch + PitchWobbleAmp(normPitchDiff) * cosAmp * cosAmp * cosAmp;
+		pitch = meanPitch + PitchWobbleAmp(normPitchDiff) * wobble * wobble * wobble;
 
 		// apply the wobble to the volume
-		vol = Volume * AudioUtils.dbConversion(VolWobbleAmpDb(normPitchDiff) * cosAmp);
+		vol = Volume * AudioUtils.dbConversion(VolWobbleAmpDb(normPitchDiff) * wobble);
 	}
 
 	private float PitchWobbleAmp(float normPD) {
